@@ -176,15 +176,15 @@ public class FBMainMenu : MonoBehaviour
         foreach (var item in requestsDetails)
         {
             Debug.Log("request data : " + item.AskingFor);
-            if (item.AskingFor.Contains("Invite"))
+            if (item.AskingFor.Contains("Invite") && !RemovedRequestIDS.Contains(item.RequestID))
             {
                 count++;
             }
         }
 
         // Subtracts both kinds of excluded entries from the total. An entry that is both removed
-        // and an "Invite" is counted twice, so with 5 requests, 2 removed and 1 of those an
-        // invite, the result is 5 - 3 = 2.
+        // and an "Invite" is counted once, so with 5 requests, 2 removed and 1 of those an
+        // invite, the result is 5 - 2 = 3.
         return requestsDetails.Count - count;
     }
 

@@ -1,0 +1,5 @@
+public class RequestData
+{
+    public string RequestID;
+    public string AskingFor;
+}
