@@ -200,9 +200,10 @@ public class FBMainMenu : MonoBehaviour
         FB.Init(SetInit, OnHideUnity);
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        // HasInternetConnection makes a blocking web request, so Awake waits on the network before
-        // it returns.
-        IsInternetON = HasInternetConnection();
+        // HasInternetConnection makes a blocking web request, so it runs on its own thread and
+        // Awake does not wait on the network.
+        thread = new System.Threading.Thread(() => IsInternetON = HasInternetConnection());
+        thread.Start();
 
     }
 
@@ -416,8 +417,8 @@ public class FBMainMenu : MonoBehaviour
     void ShareCallBack(IShareResult response)
     {
         // Some platforms report no error as an empty string instead of null, so both are treated
-        // as success.
-        if (response.Error == null || response.Error == string.Empty)
+        // as success. A cancelled dialog shared nothing.
+        if ((response.Error == null || response.Error == string.Empty) && !response.Cancelled)
         {
             PushNotificator.setPushTag("FBSh", "1");
             // No coins are given while 10 or fewer levels are unlocked or while the configured
@@ -646,12 +647,16 @@ public class FBMainMenu : MonoBehaviour
         WebClient testconnection = new WebClient();
         try
         {
-            testconnection.OpenRead("http://www.google.com");
+            testconnection.OpenRead("http://www.google.com").Close();
             return true;
         }
         catch (Exception)
         {
             return false;
+        }
+        finally
+        {
+            testconnection.Dispose();
         }
     }
 
@@ -665,6 +670,7 @@ public class FBMainMenu : MonoBehaviour
         screenShot.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         screenShot.Apply();
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         WWWForm wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", bytes, "Screenshot.png");
         wwwForm.AddField("message", "Yes! I earned 3 stars in Level 1 in Pastry Mania, Play for free and see how you measure up!");
@@ -780,9 +786,9 @@ public class FBMainMenu : MonoBehaviour
                 }
             };
             Dictionary<string, string> dic = new Dictionary<string, string>();
-            // The message text goes into the query string as is. Spaces and other characters are
-            // left to the URI and Graph handling.
-            dic.Add("link", GAME_URL_URI + "index.php?id=Train Simulator 2016&msg=" + time);
+            // The query values are escaped, as their spaces and other characters can't stand in
+            // a link.
+            dic.Add("link", GAME_URL_URI + "index.php?id=" + Uri.EscapeDataString("Train Simulator 2016") + "&msg=" + Uri.EscapeDataString(time));
             FB.API(str, hm, fd, dic);
         }
         else

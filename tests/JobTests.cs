@@ -66,7 +66,7 @@ public class JobTests : GameTest
 
         Assert.Contains("publish_actions", AccessToken.CurrentAccessToken.Permissions);
         string link = Assert.Single(FacebookStandIn.FeedLinks);
-        Assert.Equal(ConfigLink + "index.php?id=Train Simulator 2016&msg=Yes! I cleared Level 11 in Fast Train simulator 2018, Play for free and see how you measure up!", link);
+        Assert.Equal(ConfigLink + "index.php?id=Train%20Simulator%202016&msg=Yes%21%20I%20cleared%20Level%2011%20in%20Fast%20Train%20simulator%202018%2C%20Play%20for%20free%20and%20see%20how%20you%20measure%20up%21", link);
         Assert.Equal(500, Coins);
         Assert.Equal("1", PushNotificator.Tags["FBShapi"]);
     }
@@ -95,6 +95,12 @@ public class JobTests : GameTest
     {
         StartGame();
         button.OnClick();
+        PlayerPrefs.SetInt(GlobalVariables.sTotalUnlockedLevels, 11);
+        FacebookStandIn.CancelNextDialog = true;
+        menu.InviteShare();
+        Assert.Empty(FacebookStandIn.Shares);
+        Assert.Equal(0, Coins);
+        Assert.False(PushNotificator.Tags.ContainsKey("FBSh"));
 
         menu.InviteShare();
 
@@ -166,6 +172,8 @@ public class JobTests : GameTest
         FBMainMenu.IsInternetON = true;
         StartGame();
 
+        // The check runs on its own thread.
+        System.Threading.SpinWait.SpinUntil(() => !FBMainMenu.IsInternetON, 5000);
         Assert.False(FBMainMenu.IsInternetON);
         Assert.False(FBMainMenu.HasInternetConnection());
     }

@@ -39,10 +39,10 @@ namespace UnityEngine
                 GameObject.scene.Remove(go);
                 kept.Remove(go);
             }
-            else
+            else if (obj is Component component)
             {
-                ((Component)obj).SendMessage("OnDisable");
-                ((Component)obj).SendMessage("OnDestroy");
+                component.SendMessage("OnDisable");
+                component.SendMessage("OnDestroy");
             }
             obj.destroyed = true;
         }
