@@ -354,21 +354,21 @@ public class FBMainMenu : MonoBehaviour
     {
         Debug.Log("lvl complete Normal share");
         getDynamicGameURL();
-        string str = string.Empty;
+        string description = string.Empty;
 
         if (GlobalVariables.iCurrentLevel >= 11)
         {
-            str = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
+            description = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
         }
         else
         {
-            str = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
+            description = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
         }
 
         FB.ShareLink(
                GAME_URL_URI,
                GAME_CAPTION,
-               str,
+               description,
                GAME_ICON_URL_URI,
                ShareCallBack);
     }
@@ -405,11 +405,11 @@ public class FBMainMenu : MonoBehaviour
     {
         getDynamicGameURL();
 
-        string str = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
+        string description = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
         FB.ShareLink(
               GAME_URL_URI,
               GAME_CAPTION,
-              str,
+              description,
               GAME_ICON_URL_URI,
               ShareCallBack);
     }
@@ -694,24 +694,22 @@ public class FBMainMenu : MonoBehaviour
             GAME_URL_URI = new Uri("http://share.example/fasttrainsimulator2018/fb/");
 
             getDynamicGameURL();
-            string time = string.Empty;
+            string message = string.Empty;
             if (Application.loadedLevelName == "TrainSelection")
             {
-                time = "I love playing Fast Train simulator 2018...Play for free and see how you measure up! ";
+                message = "I love playing Fast Train simulator 2018...Play for free and see how you measure up! ";
             }
             else if (PlayerPrefs.GetInt(GlobalVariables.shareunlocklevels[0], 0) == 1 ||
                      PlayerPrefs.GetInt(GlobalVariables.shareunlocklevels[1], 0) == 1)
             {
-                time = "I love playing Fast Train simulator 2018, Come join me!";
+                message = "I love playing Fast Train simulator 2018, Come join me!";
             }
             else
             {
-                time = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
+                message = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Fast Train simulator 2018, Play for free and see how you measure up!";
             }
 
-            string str = "/me/feed";
-            HttpMethod hm = HttpMethod.POST;
-            FacebookDelegate<IGraphResult> fd = delegate (IGraphResult result)
+            FacebookDelegate<IGraphResult> feedCallback = delegate (IGraphResult result)
             { 
                 if (result.Error == null || result.Error == string.Empty)
                 {
@@ -785,11 +783,11 @@ public class FBMainMenu : MonoBehaviour
                     PushNotificator.setPushTag("FBShapi", "1");
                 }
             };
-            Dictionary<string, string> dic = new Dictionary<string, string>();
+            Dictionary<string, string> formData = new Dictionary<string, string>();
             // The query values are escaped, as their spaces and other characters can't stand in
             // a link.
-            dic.Add("link", GAME_URL_URI + "index.php?id=" + Uri.EscapeDataString("Train Simulator 2016") + "&msg=" + Uri.EscapeDataString(time));
-            FB.API(str, hm, fd, dic);
+            formData.Add("link", GAME_URL_URI + "index.php?id=" + Uri.EscapeDataString("Train Simulator 2016") + "&msg=" + Uri.EscapeDataString(message));
+            FB.API("/me/feed", HttpMethod.POST, feedCallback, formData);
         }
         else
         {
