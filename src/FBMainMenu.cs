@@ -838,9 +838,8 @@ public class FBMainMenu : MonoBehaviour
         {
             // Reads the granted permissions of the current token. FB.IsLoggedIn is checked first,
             // so a missing token is never read.
-            return FB.IsLoggedIn && AccessToken.CurrentAccessToken.Permissions.Cast<string>().Contains("publish_actions");
+            return FB.IsLoggedIn && AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions");
         }
-        private set { }
     }
 
     public static bool OnEscape()
