@@ -3,7 +3,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, through FBMainMenu as the game joins it.</summary>
+/// <summary>One test for each thing the component does, through FBMainMenu as the game joins it.</summary>
 public class JobTests : GameTest
 {
     const string ConfigLink = "http://share.example/fasttrainsimulator2018/fb2/";
